@@ -1,0 +1,18 @@
+using UnityEngine;
+
+public class ManualControl : MonoBehaviour {
+	
+	public EasyJoystick Joystick ;
+
+	// Update is called once per frame
+	void Update () {
+		// Manual control when running as a Windows player
+		if (Application.platform == RuntimePlatform.WindowsPlayer && Joystick!=null)
+		{
+			Joystick.visible = false;
+			Joystick.On_Manual(new Vector2(Input.GetAxis("Horizontal"),Input.GetAxis("Vertical")));
+		}
+	}
+
+	
+}

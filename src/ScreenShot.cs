@@ -1,0 +1,12 @@
+using UnityEngine;
+
+public class ScreenShot : MonoBehaviour 
+{
+	void Start ()  {
+
+	}
+	
+	void Update () {
+		
+	}	
+}
