@@ -484,3 +484,5 @@ public class PlayerCtrl : MonoBehaviour {
 	}
 
 }
+
+public enum PlayerState { Go, Accel, Crash, Stop }

@@ -399,3 +399,5 @@ public class ReadySceneManager : MonoSingletonSC<ReadySceneManager> {
 		AndroidManager.Instance.ShowAchievemens();
 	}
 }
+
+public enum BtnType { Buy, Speed, Accel, MPG }
