@@ -48,7 +48,7 @@ namespace UnityEngine {
 		}
 		public static void DontDestroyOnLoad(Object target) { ((GameObject)target).keep = true; }
 		public static Object FindObjectOfType(System.Type type) {
-			return Engine.objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).FirstOrDefault(type.IsInstanceOfType);
+			return Engine.Live<Component>().FirstOrDefault(type.IsInstanceOfType);
 		}
 	}
 
@@ -381,19 +381,21 @@ namespace UnityEngine {
 			objects.Remove(go);
 			if(go.transform.parent != null) go.transform.parent.children.Remove(go.transform);
 		}
+		// the components of the active objects
+		internal static List<T> Live<T>() { return objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<T>().ToList(); }
 		static void Each(string message) {
-			foreach(MonoBehaviour b in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.Scripts).ToList())
+			foreach(MonoBehaviour b in Live<MonoBehaviour>())
 				if(b.awoken && b.enabled && b.gameObject.activeInHierarchy && !b.Dead) b.Call(message);
 		}
 
 		// one frame of 0.02 s
 		public static void Frame() {
-			foreach(MonoBehaviour b in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.Scripts).Where(b => b.awoken && b.enabled && !b.started).ToList()) {
+			foreach(MonoBehaviour b in Live<MonoBehaviour>().Where(b => b.awoken && b.enabled && !b.started)) {
 				b.started = true;
 				b.Call("Start");
 			}
 			Each("FixedUpdate");
-			foreach(Rigidbody r in objects.Where(g => g.activeInHierarchy).SelectMany(g => g.comps).OfType<Rigidbody>().ToList())
+			foreach(Rigidbody r in Live<Rigidbody>())
 				r.position += r.velocity * Time.deltaTime;
 			Each("Update");
 			foreach(Coroutine c in routines.ToList()) {
