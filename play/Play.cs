@@ -69,11 +69,13 @@ public static class Play {
 	// the car meets the object: a trigger collider gives OnTriggerEnter on both sides, a solid one OnCollisionEnter
 	static bool Hit (string name) {
 		GameObject player = GameObject.Find("Player"), other = GameObject.Find(name);
-		if(player == null || other == null || other.GetComponent<Collider>() == null) return false;
-		Collider mine = player.GetComponent<Collider>(), theirs = other.GetComponent<Collider>();
+		Collider theirs = other == null ? null : other.GetComponent<Collider>();
+		if(player == null || theirs == null) return false;
+		Collider mine = player.GetComponent<Collider>();
 		Vector3 point = other.transform.position;
-		player.SendMessage(theirs.isTrigger ? "OnTriggerEnter" : "OnCollisionEnter", theirs.isTrigger ? (object)theirs : new Collision(theirs, point), SendMessageOptions.DontRequireReceiver);
-		other.SendMessage(theirs.isTrigger ? "OnTriggerEnter" : "OnCollisionEnter", theirs.isTrigger ? (object)mine : new Collision(mine, point), SendMessageOptions.DontRequireReceiver);
+		string message = theirs.isTrigger ? "OnTriggerEnter" : "OnCollisionEnter";
+		player.SendMessage(message, theirs.isTrigger ? (object)theirs : new Collision(theirs, point), SendMessageOptions.DontRequireReceiver);
+		other.SendMessage(message, theirs.isTrigger ? (object)mine : new Collision(mine, point), SendMessageOptions.DontRequireReceiver);
 		return true;
 	}
 
