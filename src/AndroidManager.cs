@@ -107,7 +107,7 @@ public class AndroidManager : MonoSingletonSC<AndroidManager> {
 	
 	void Update()
 	{
-		if(Input.GetKey(KeyCode.Escape))	
+		if(Input.GetKeyDown(KeyCode.Escape))	
 		{
 			GameExit ();
 		}

@@ -7,6 +7,10 @@ public class Monster : MonoBehaviour {
 	void OnEnable(){
 		EasyTouch.On_TouchStart += On_TouchStart;
 	}
+
+	void OnDisable(){
+		EasyTouch.On_TouchStart -= On_TouchStart;
+	}
 	
 
 	void On_TouchStart (Gesture gesture){

@@ -304,19 +304,23 @@ public class PlayerCtrl : MonoBehaviour {
 			switch(isItem)
 			{
 			case 0:
-				StartCoroutine(BonusCoin());
+				StopCoroutine("BonusCoin");
+				StartCoroutine("BonusCoin");
 				break;
 			case 1:
 				Fuel();
 				break;
 			case 2:
-				StartCoroutine(SpeedUp());
+				StopCoroutine("SpeedUp");
+				StartCoroutine("SpeedUp");
 				break;
 			case 3:
-				StartCoroutine(Magnet());
+				StopCoroutine("Magnet");
+				StartCoroutine("Magnet");
 				break;
 			case 4:
-				StartCoroutine(Invincible());
+				StopCoroutine("Invincible");
+				StartCoroutine("Invincible");
 				break;
 			}
 			
@@ -357,7 +361,8 @@ public class PlayerCtrl : MonoBehaviour {
 		
 		PlayerManager.Instance.GetFuel(10.0f);
 		
-		StartCoroutine(DisAbleFuel());
+		StopCoroutine("DisAbleFuel");
+		StartCoroutine("DisAbleFuel");
 	}
 	
 	IEnumerator DisAbleFuel()

@@ -154,6 +154,8 @@ namespace UnityEngine {
 			return c;
 		}
 		public void StartCoroutine(string methodName) { Call(methodName); }
+		// stops the running coroutines of that method
+		public void StopCoroutine(string methodName) { Engine.routines.RemoveAll(c => c.owner == this && c.routine.GetType().Name.StartsWith("<" + methodName + ">")); }
 		public static void print(object message) { Debug.Log(message); }
 	}
 
@@ -280,7 +282,8 @@ namespace UnityEngine {
 			Engine.axes.TryGetValue(axisName, out value);
 			return value;
 		}
-		public static bool GetKey(KeyCode key) { return Engine.keys.Contains(key); }
+		// down on the frame that it is given, not while it is given again frame after frame
+		public static bool GetKeyDown(KeyCode key) { return Engine.keys.Contains(key) && !Engine.held.Contains(key); }
 	}
 
 	public static class Application {
@@ -336,7 +339,7 @@ namespace UnityEngine {
 		internal static List<Coroutine> routines = new List<Coroutine>();
 		internal static List<KeyValuePair<GameObject, float>> doomed = new List<KeyValuePair<GameObject, float>>();
 		public static Dictionary<string, float> axes = new Dictionary<string, float>();
-		public static HashSet<KeyCode> keys = new HashSet<KeyCode>();
+		public static HashSet<KeyCode> keys = new HashSet<KeyCode>(), held = new HashSet<KeyCode>();
 		public static int frame;
 		public static bool loading, quit;
 		public static string next, clicked;
@@ -357,6 +360,7 @@ namespace UnityEngine {
 			doomed.Clear();
 			axes.Clear();
 			keys.Clear();
+			held.Clear();
 			frame = 0;
 			next = clicked = null;
 			quit = false;
@@ -404,7 +408,8 @@ namespace UnityEngine {
 			}
 			Each("OnGUI");
 			clicked = null;
-			keys.Clear();
+			held = keys;
+			keys = new HashSet<KeyCode>();
 			foreach(KeyValuePair<GameObject, float> d in doomed.Where(d => d.Value <= Time.time + 0.001f).ToList()) {
 				doomed.Remove(d);
 				DestroyNow(d.Key);

@@ -14,7 +14,6 @@ public abstract class GameTest {
 		PlayerPrefs.DeleteAll();
 		GoogleIAB.paid = false;
 		PlayGameServices.signedIn = false;
-		EasyTouch.On_TouchStart = null;
 		Console.SetOut(log);
 		Scenes.Load("StartMenu");
 		Run("tick 0.1");
@@ -198,9 +197,9 @@ public class Jobs : GameTest {
 	[InlineData(500, "Item2", 6)]
 	[InlineData(700, "Item3", 7)]
 	[InlineData(900, "Item4", 10)]
-	public void ItemBox_GivesItsItem_WithItsIconForItsTime (int random, string icon, int seconds) {
+	public void ItemBox_GivesItsItem_WithItsIconForItsTime_FromTheLastBox (int random, string icon, int seconds) {
 		Race(random);
-		Run("hit ItemBox0", "tick 0.1");
+		Run("hit ItemBox0", "tick 1", "hit ItemBox1", "tick 0.1");
 		Assert.True(Active(icon));
 		Assert.False(Active("ItemBox0"));
 		Run("tick " + (seconds - 1));
@@ -221,8 +220,8 @@ public class Jobs : GameTest {
 
 	[Fact]
 	public void Escape_ShowsTheAd_ThenTheStorePage_AndQuits () {
-		Run("key Escape", "tick 2");
-		Assert.Contains("displayInterstital", Log);
+		Run("key Escape", "tick 0.02", "key Escape", "tick 0.02", "key Escape", "tick 2");
+		Assert.Equal(2, Log.Split("displayInterstital").Length);
 		Assert.Contains("OpenURL https://play.google.com/store", Log);
 		Assert.True(Engine.quit);
 	}
@@ -239,6 +238,9 @@ public class Jobs : GameTest {
 		Assert.Contains("0 : 0 : ", Log);
 		Run("tick 1.1");
 		Assert.False(Active("Bullet"));
+		GameObject.Find("Monster").SetActive(false);
+		Run("touch Spin", "tick 0.1");
+		Assert.True(Active("Spin"));
 	}
 
 	[Theory]
