@@ -299,9 +299,9 @@ public class PlayerCtrl : MonoBehaviour {
 			PlayerManager.Instance.isMagnet = false;
 			isInvincible = false;
 			
-			int isItem = other.collider.GetComponent<RandomItem>().randomItem;
+			int randomItem = other.collider.GetComponent<RandomItem>().randomItem;
 			
-			switch(isItem)
+			switch(randomItem)
 			{
 			case 0:
 				StopCoroutine("BonusCoin");
@@ -324,7 +324,7 @@ public class PlayerCtrl : MonoBehaviour {
 				break;
 			}
 			
-			Debug.Log(isItem);
+			Debug.Log(randomItem);
 			
 			Destroy(other.gameObject);
 		}
