@@ -71,11 +71,9 @@ public class PlayerManager : MonoSingletonSC<PlayerManager> {
 	// Use this for initialization
 	void Start () {
 	
-		int count =  PlayerPrefs.GetInt("MYCOIN");
-	
 		bonusCoin = 1;
 		
-		lbCoin.text = string.Format("{0}", count);
+		lbCoin.text = string.Format("{0}", PlayerPrefs.GetInt("MYCOIN"));
 
 		checkPointPosZ = 2800.0f;
 	}
@@ -84,9 +82,9 @@ public class PlayerManager : MonoSingletonSC<PlayerManager> {
 	{
 		CarData.Instance.SelectCar(count);
 		
-		maxfuel = 50 + CarData.Instance.GetCarData().MPG * (5.0f);
-		maxSpeed = 40 + CarData.Instance.GetCarData().Speed * (5.0f);
-		carAccel = 5 + CarData.Instance.GetCarData().Accel * (2.0f);
+		maxfuel = 50 + CarData.Instance.GetCarData().MPG * 5.0f;
+		maxSpeed = 40 + CarData.Instance.GetCarData().Speed * 5.0f;
+		carAccel = 5 + CarData.Instance.GetCarData().Accel * 2.0f;
 		
 		fuel = maxfuel;
 	}
@@ -103,7 +101,7 @@ public class PlayerManager : MonoSingletonSC<PlayerManager> {
 			createTime = 0.5f;
 		}
 		
-		lbKm.text = string.Format("{0:N0} Km", (320.0f * speed/100f));
+		lbKm.text = string.Format("{0:N0} Km", 320.0f * speed/100f);
 		
 		CarFuel();
 		CheckPoint ();	

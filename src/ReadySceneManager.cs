@@ -74,8 +74,7 @@ public class ReadySceneManager : MonoSingletonSC<ReadySceneManager> {
 			carDataSc.ResetData();
 		}
 
-		int Mycoin = PlayerPrefs.GetInt("MYCOIN");
-		lbCoin.text = string.Format("{0}", Mycoin);	
+		lbCoin.text = string.Format("{0}", PlayerPrefs.GetInt("MYCOIN"));	
 		
 		int Index = PlayerPrefs.GetInt("MYCURRENTCAR");
 		carObj[Index].SetActive(true);	
